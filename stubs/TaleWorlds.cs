@@ -1,5 +1,4 @@
-// Plain stand-in for the game's TaleWorlds assemblies, which no registry serves: only the types and
-// members that the mod, its tests and its example use, with plain bodies.
+// Plain stand-in for the game's TaleWorlds assemblies: only what the mod, its tests and example use.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,47 +11,40 @@ namespace TaleWorlds.Core
 {
     public class ItemCategory
     {
-        public ItemCategory(string stringId)
-        {
-            StringId = stringId;
-        }
-
-        public string StringId { get; }
     }
 
     public static class DefaultItemCategories
     {
-        public static ItemCategory Unassigned { get; } = new ItemCategory("unassigned");
+        public static readonly ItemCategory Unassigned = new ItemCategory();
     }
 
     public class ItemObject
     {
-        public ItemObject(string name, int value, ItemCategory itemCategory, string culture = null)
+        public ItemObject(string name, int value, ItemCategory itemCategory)
         {
             Name = name;
             Value = value;
             ItemCategory = itemCategory;
-            Culture = culture;
         }
 
         public string Name { get; }
         public int Value { get; }
         public ItemCategory ItemCategory { get; }
-        public string Culture { get; }
+        public string Culture { get; set; }
     }
 
     public static class MBRandom
     {
-        private static readonly Random random = new Random();
+        static readonly Random random = new Random();
 
-        // 24 random bits fit a float exactly, so the value stays below 1.
+        // Below 1: 24 bits fit a float.
         public static float RandomFloat => random.Next(1 << 24) / (float)(1 << 24);
     }
 
     public class Crafting
     {
-        private string _craftedWeaponName;
-        private readonly string defaultName;
+        string _craftedWeaponName;
+        readonly string defaultName;
 
         public Crafting(string defaultName)
         {
@@ -79,19 +71,19 @@ namespace TaleWorlds.CampaignSystem.SandBox.CampaignBehaviors
 {
     public class WorkshopsCampaignBehavior
     {
-        private readonly Dictionary<ItemCategory, List<ItemObject>> _itemsInCategory;
+        readonly Dictionary<ItemCategory, List<ItemObject>> _itemsInCategory;
 
         public WorkshopsCampaignBehavior(IEnumerable<ItemObject> items)
         {
             _itemsInCategory = items.GroupBy(item => item.ItemCategory).ToDictionary(group => group.Key, group => group.ToList());
         }
 
-        private ItemObject GetRandomItemAux(ItemCategory itemCategory, Town townComponent = null)
+        ItemObject GetRandomItemAux(ItemCategory itemCategory, Town townComponent = null)
         {
             return _itemsInCategory[itemCategory][0];
         }
 
-        private bool IsItemPreferredForTown(ItemObject item, Town townComponent)
+        bool IsItemPreferredForTown(ItemObject item, Town townComponent)
         {
             return item.Culture == null || item.Culture == townComponent.Culture;
         }
@@ -106,15 +98,14 @@ namespace TaleWorlds.MountAndBlade
         {
         }
 
-        // The host's part: reads a module's SubModule.xml, loads each DLLName from the manifest's
-        // folder, creates its SubModuleClassType and calls OnSubModuleLoad.
+        // The host's part of loading a module.
         public static void LoadModule(string manifestPath)
         {
-            string folder = Path.GetDirectoryName(Path.GetFullPath(manifestPath));
+            string folder = Path.GetDirectoryName(manifestPath);
             foreach( XElement subModule in XDocument.Load(manifestPath).Root.Element("SubModules").Elements("SubModule") )
             {
                 Assembly assembly = Assembly.LoadFrom(Path.Combine(folder, subModule.Element("DLLName").Attribute("value").Value));
-                Type type = assembly.GetType(subModule.Element("SubModuleClassType").Attribute("value").Value, true);
+                Type type = assembly.GetType(subModule.Element("SubModuleClassType").Attribute("value").Value);
                 ((MBSubModuleBase)Activator.CreateInstance(type)).OnSubModuleLoad();
             }
         }
