@@ -8,7 +8,7 @@ namespace NoCraftedItemSelling
     {
         [HarmonyPostfix]
         [HarmonyPatch(nameof(Crafting.CraftedWeaponName), MethodType.Getter)]
-        static void Postfix1(
+        static void GetterPostfix(
             ref string __result,
             string ____craftedWeaponName
         )
@@ -23,14 +23,13 @@ namespace NoCraftedItemSelling
 
         [HarmonyPostfix]
         [HarmonyPatch(nameof(Crafting.CraftedWeaponName), MethodType.Setter)]
-        static void Postfix2(
+        static void SetterPostfix(
             ref string ____craftedWeaponName
         )
         {
             // The star is added only when missing, so setting a name that already starts with "*"
             // does not stack a second one.
-            bool noStar = ____craftedWeaponName == null || !____craftedWeaponName.StartsWith("*");
-            if( ____craftedWeaponName != null && noStar )
+            if( ____craftedWeaponName != null && !____craftedWeaponName.StartsWith("*") )
             {
                 ____craftedWeaponName = "*" + ____craftedWeaponName;
             }
