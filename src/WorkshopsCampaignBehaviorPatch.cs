@@ -14,7 +14,7 @@ namespace NoCraftedItemSelling
         [HarmonyPatch("GetRandomItemAux")]
         static bool Prefix(
             ref ItemObject __result,
-            ref WorkshopsCampaignBehavior __instance,
+            WorkshopsCampaignBehavior __instance,
             Dictionary<ItemCategory, List<ItemObject>> ____itemsInCategory,
             ItemCategory itemCategory,
             Town townComponent = null
@@ -39,13 +39,13 @@ namespace NoCraftedItemSelling
             foreach( ItemObject itemObject in list )
             {
                 // Any "*" anywhere in the name excludes the item, not only a leading one.
-                bool noStar = ! (itemObject.Name.Contains("*"));
+                bool noStar = ! itemObject.Name.Contains("*");
                 
-                if(  ((townComponent == null || __instance.MyIsItemPreferredForTown(itemObject, townComponent)) && itemObject.ItemCategory == itemCategory) && noStar )
+                if( (townComponent == null || __instance.MyIsItemPreferredForTown(itemObject, townComponent)) && itemObject.ItemCategory == itemCategory && noStar )
                 {
                     // Cheaper items weigh more. Value 50 is clamped to 100, giving 1/200; value
                     // 900 gives 1/1000, so it is five times less likely.
-                    float num2 = 1f / (Math.Max(100f, (float)itemObject.Value) + 100f);
+                    float num2 = 1f / (Math.Max(100f, itemObject.Value) + 100f);
                     // Each match replaces the pick with chance num2/(num+num2), so the final pick
                     // is weighted by num2. With no matching item, result stays null.
                     if (MBRandom.RandomFloat * (num + num2) >= num)
