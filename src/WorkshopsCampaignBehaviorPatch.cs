@@ -28,15 +28,15 @@ namespace NoCraftedItemSelling
                 return false;
             }
             
-            float num = 0f;
+            float totalWeight = 0f;
             ItemObject result = null;
-            List<ItemObject> list;
-            if( ! ____itemsInCategory.TryGetValue(itemCategory, out list) )
+            List<ItemObject> items;
+            if( ! ____itemsInCategory.TryGetValue(itemCategory, out items) )
             {
                 __result = null;
                 return false;
             }
-            foreach( ItemObject itemObject in list )
+            foreach( ItemObject itemObject in items )
             {
                 // Any "*" anywhere in the name excludes the item, not only a leading one.
                 bool noStar = ! itemObject.Name.Contains("*");
@@ -45,14 +45,14 @@ namespace NoCraftedItemSelling
                 {
                     // Cheaper items weigh more. Value 50 is clamped to 100, giving 1/200; value
                     // 900 gives 1/1000, so it is five times less likely.
-                    float num2 = 1f / (Math.Max(100f, itemObject.Value) + 100f);
-                    // Each match replaces the pick with chance num2/(num+num2), so the final pick
-                    // is weighted by num2. With no matching item, result stays null.
-                    if (MBRandom.RandomFloat * (num + num2) >= num)
+                    float weight = 1f / (Math.Max(100f, itemObject.Value) + 100f);
+                    // A match replaces the pick with chance weight/(totalWeight+weight): items are
+                    // picked in proportion to weight. With no matching item, result stays null.
+                    if (MBRandom.RandomFloat * (totalWeight + weight) >= totalWeight)
                     {
                         result = itemObject;
                     }
-                    num += num2;
+                    totalWeight += weight;
                 }
             }
             __result = result;
