@@ -62,7 +62,7 @@ namespace NoCraftedItemSelling
     }
 
 
-    // Reverse patch serves as a declaration of existence for other patches.
+    // Reverse patch: a callable copy of the private IsItemPreferredForTown, for the prefix.
     [HarmonyPatch]
     public static class WorkshopsCampaignBehaviorReversePatch
     {
